@@ -1,0 +1,21 @@
+namespace GoogleMobileAds.Common
+{
+    /// <summary>
+    /// Callbacks that forward ad lifecycle events.
+    /// </summary>
+    internal interface IAdListener {
+
+        void FireAdLoaded();
+
+        void FireAdFailedToLoad(string message);
+
+        void FireAdOpened();
+
+        void FireAdClosing();
+
+        void FireAdClosed();
+
+        void FireAdLeftApplication();
+
+    }
+}
