@@ -61,6 +61,7 @@ public class Utility : MonoBehaviour {
 		// A saved NoAds value of 1 turns ads off for the session; ads that are off in the
 		// inspector stay off.
 		if(ads) ads = PlayerPrefs.GetInt("NoAds") == 1 ? false : true;
+		StartCoroutine(Banner());
 		CreateInterstitial();
 	}
 
