@@ -103,6 +103,7 @@ public static class Scenes {
 		coin.coinAudio = Clip("coin");
 		coin.effect = Make<PooledObject>("Coin Effect", prefabs.transform).gameObject;
 		coin.effect.GetComponent<PooledObject>().pool = "Effects";
+		coin.effect.AddComponent<Collider>();
 		var bomb = Make<Explosion>("Bomb", prefabs.transform);
 		bomb.gameObject.AddComponent<Collider>();
 		bomb.destroyAfterExplosion = true;
