@@ -85,7 +85,7 @@ public class MenuTests {
 		string before = Scenes.promoServer;
 		Scenes.promoServer = server;
 		try {
-			Host.Boot();
+			Boot();
 			if (ignored != null) Object.FindObjectOfType<PromoGames>().ignoreLinks.Add(ignored);
 			Host.Do("wait 0.5", "key Escape");
 			return Get<Image>("GameImage");
@@ -155,7 +155,7 @@ public class MenuTests {
 		Assert.False(Saw("Ad: interstitial shown") || Saw("Video ads: show"));
 		Host.Do(again);
 		Assert.True(Saw("Ad: interstitial shown") || Saw("Video ads: show default video"));
-		Host.Boot();
+		Boot();
 		PlayerPrefs.SetInt("NoAds", 1);
 		Host.Do(Begin("Normal"));
 		Host.Do(again);
@@ -165,7 +165,7 @@ public class MenuTests {
 
 	[Fact]
 	public void TheLoadingScreenCoversAnAdUntilItsTimeOut() {
-		Host.Boot();
+		Boot();
 		var prefab = ((GameObject)Resources.Load("Utility", typeof(GameObject))).GetComponent<Utility>();
 		prefab.unityAds = false;
 		prefab.adAfter = 0;

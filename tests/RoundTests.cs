@@ -7,8 +7,7 @@ using static Play;
 public class RoundTests {
 	[Fact]
 	public void SelectionCyclesUnlockedDollsOnlyAndIsShownNextRound() {
-		Host.Boot();
-		PlayerPrefs.DeleteAll();
+		Boot();
 		Serialization.UnlockRagdoll(2);
 		Host.Do("wait 0.5", "click Normal", "click Level 1", "wait 0.5");
 		Assert.Null(Find("Hat Left"));
@@ -38,7 +37,7 @@ public class RoundTests {
 	public void TouchButtonsOrTiltPushTheRagdollSideways() {
 		Round("Normal", "touch 100 100", "wait 1", "untouch");
 		Assert.True(Position("Bip02").x < -0.5f);
-		Host.Boot();
+		Boot();
 		PlayerPrefs.SetInt("Controls", 1);
 		Host.Do(Begin("Normal"));
 		Assert.Null(Find("Left Button"));

@@ -117,14 +117,13 @@ namespace UnityEngine {
 	}
 
 	public class AnimationState {
-		public string name;
 		public WrapMode wrapMode;
 	}
 
 	public class Animation : Behaviour {
 		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		public AnimationState this[string name] {
-			get { return states.TryGetValue(name, out var s) ? s : states[name] = new AnimationState { name = name }; }
+			get { return states.TryGetValue(name, out var s) ? s : states[name] = new AnimationState(); }
 		}
 		public bool Play(string name) {
 			Engine.Print("Animation: " + name + " on " + gameObject.name + " (" + this[name].wrapMode + ")");

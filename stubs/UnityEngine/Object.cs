@@ -20,7 +20,7 @@ namespace UnityEngine {
 		public static void Destroy(Object o) { Engine.toDestroy.Add(o); }
 		public static void DontDestroyOnLoad(Object o) { Engine.kept.Add(o is Component c ? c.gameObject : (GameObject)o); }
 		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-		public static Object FindObjectOfType(Type t) { return Engine.Components().Where(c => t.IsInstanceOfType(c)).FirstOrDefault(); }
+		public static Object FindObjectOfType(Type t) { return Engine.Components().FirstOrDefault(c => t.IsInstanceOfType(c)); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return Engine.Components().OfType<T>().ToArray(); }
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
