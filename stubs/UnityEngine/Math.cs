@@ -12,8 +12,6 @@ namespace UnityEngine {
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
 		public static Vector2 operator *(Vector2 a, float f) { return new Vector2(a.x * f, a.y * f); }
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
-		public override string ToString() { return string.Format("({0:0.##}, {1:0.##})", x, y); }
 	}
 
 	public struct Vector3 {
@@ -31,7 +29,6 @@ namespace UnityEngine {
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator *(Vector3 a, float f) { return new Vector3(a.x * f, a.y * f, a.z * f); }
-		public static Vector3 operator *(float f, Vector3 a) { return a * f; }
 		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 1e-10f; }
 		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
 		public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
@@ -126,8 +123,7 @@ namespace UnityEngine {
 
 	public static class Random {
 		static System.Random generator = new System.Random();
-		static int seedValue;
-		public static int seed { get { return seedValue; } set { seedValue = value; generator = new System.Random(value); } }
+		public static int seed { set { generator = new System.Random(value); } }
 		public static float value { get { return (float)generator.NextDouble(); } }
 		public static int Range(int min, int max) { return max > min ? generator.Next(min, max) : min; }
 		public static float Range(float min, float max) { return min + (max - min) * value; }

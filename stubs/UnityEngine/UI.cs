@@ -45,9 +45,7 @@ namespace UnityEngine.UI {
 		public float spacing;
 	}
 
-	public class VerticalLayoutGroup : Behaviour {
-		public float spacing;
-	}
+	public class VerticalLayoutGroup : Behaviour { }
 }
 
 namespace UnityEngine.EventSystems {
