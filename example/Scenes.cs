@@ -63,7 +63,7 @@ public static class Scenes {
 			new UIStore.Ragdoll { saveId = 1, price = 100, sprite = Sprite("Ninja"), description = "Falls in silence" },
 			new UIStore.Ragdoll { saveId = 2, price = 200, sprite = Sprite("Robot"), description = "Made of tin" } };
 		var hats = Panel("Hats", storeMenu.transform).transform;
-		var dolls = Panel("Dolls", storeMenu.transform).transform;
+		var dolls = Panel("Dolls", storeMenu.transform, false).transform;
 		store.tabs = new[] { hats.gameObject, dolls.gameObject };
 		store.tabButtons = new[] { Btn("Hats Tab", storeMenu.transform, () => store.SelectTab(0)).gameObject, Btn("Dolls Tab", storeMenu.transform, () => store.SelectTab(1)).gameObject };
 		store.textCoins = UI<Text>("Store Coins", storeMenu.transform);

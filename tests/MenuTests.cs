@@ -51,7 +51,9 @@ public class MenuTests {
 	public void StoreWrapsShowsPricesAndUnlocksWhatTheCoinsCover() {
 		Boot("wait 0.5");
 		Serialization.SetCoins(120);
-		Host.Do("click Store", "click Hat Left");
+		Host.Do("click Store");
+		Assert.Null(Find("Dolls"));
+		Host.Do("click Hat Left");
 		Assert.Equal("150 Coins", Text("Hat Price"));
 		Assert.Equal("Fit for a king", Text("Hat Description"));
 		Assert.False(Get<Button>("Unlock Hat").interactable);
