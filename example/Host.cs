@@ -65,7 +65,7 @@ public static class Host {
 		var button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name);
 		if (button == null) Console.WriteLine("No active button " + name);
 		else if (!button.interactable) Console.WriteLine("Button " + name + " is not interactable");
-		else button.onClick.Invoke();
+		else try { button.onClick.Invoke(); } catch (Exception e) { Engine.Report(e); }
 		Engine.Step();
 	}
 

@@ -168,10 +168,9 @@ public class MenuTests {
 	[Fact]
 	public void TheLoadingScreenCoversAnAdUntilItsTimeOut() {
 		Boot();
-		var prefab = ((GameObject)Resources.Load("Utility", typeof(GameObject))).GetComponent<Utility>();
-		prefab.unityAds = false;
-		prefab.adAfter = 0;
-		Host.Do("wait 0.5", "click Normal", "click Level 1", "wait 1");
+		Utility.instance.unityAds = false;
+		Utility.instance.adAfter = 0;
+		Host.Do("click Normal", "click Level 1", "wait 1");
 		Assert.Contains(GUI.drawn, d => d.StartsWith("Texture Loading Screen"));
 		Assert.True(Saw("Ad: interstitial shown"));
 		Host.Do("wait 3");

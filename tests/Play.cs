@@ -8,13 +8,13 @@ using Xunit;
 /// <summary>Starts the game as the start does, with no saved values, and reads what it shows.</summary>
 static class Play {
 	public static void Boot(params string[] commands) {
-		Host.Boot();
 		PlayerPrefs.DeleteAll();
+		Host.Boot();
 		Host.Do(commands);
 	}
 
 	public static string[] Begin(string mode) {
-		return new[] { "wait 0.5", "click " + mode, "click Level 1", "wait 0.5", "click Start" };
+		return new[] { "click " + mode, "click Level 1", "click Start" };
 	}
 
 	public static void Round(string mode, params string[] commands) {

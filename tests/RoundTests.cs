@@ -23,7 +23,7 @@ public class RoundTests {
 
 	[Fact]
 	public void StartLetsTheRagdollFallWithTheCameraAndHud() {
-		Boot(Begin("Normal").Take(4).ToArray());
+		Boot(Begin("Normal").Take(2).ToArray());
 		Host.Do("wait 1");
 		Assert.Equal(0, Position("Bip02").y);
 		Host.Do("click Start", "wait 1");
@@ -79,7 +79,7 @@ public class RoundTests {
 
 	[Fact]
 	public void CoinsCountOnceAndAreRemoved() {
-		Round("Normal");
+		Round("Normal", "wait 0.1");
 		var coin = Find("Coin(Clone)");
 		Engine.Trigger(Find("Bip02 Head"), coin);
 		Engine.Trigger(Find("Bip02 Spine"), coin);
@@ -159,7 +159,7 @@ public class RoundTests {
 
 	[Fact]
 	public void OnlyTheFirstEndZoneEnteredPaysItsBonus() {
-		Round("Normal", "enter Bip02 | Coin(Clone)", "enter Bip02 | End x3", "enter Bip02 | End x2");
+		Round("Normal", "wait 0.1", "enter Bip02 | Coin(Clone)", "enter Bip02 | End x3", "enter Bip02 | End x2");
 		Assert.Equal("Coins: 3", Text("Coins"));
 		Assert.Equal(3, Serialization.GetCoins());
 		Assert.NotNull(Find("Bonus x3"));
@@ -168,7 +168,7 @@ public class RoundTests {
 
 	[Fact]
 	public void GameOverKeepsHighscoreAndDoublesCoinsOnce() {
-		Round("Normal", "hit Bip02 Head | Obstacle | 12", "enter Bip02 | Coin(Clone)", "enter Bip02 | End");
+		Round("Normal", "wait 0.1", "hit Bip02 Head | Obstacle | 12", "enter Bip02 | Coin(Clone)", "enter Bip02 | End");
 		Assert.Equal("Score: 20", Text("Final Score"));
 		Assert.Equal("New Highscore: 20", Text("Highscore"));
 		Assert.Equal(20, Serialization.GetHighscore(0, 0));
@@ -185,15 +185,17 @@ public class RoundTests {
 
 	[Fact]
 	public void AfterARoundNextLevelRetryAndMainMenuLoad() {
-		Round("Normal", "enter Bip02 | End", "click Next Level", "wait 0.5");
+		Round("Normal", "enter Bip02 | End", "click Next Level");
 		Assert.Equal(1, Utility.instance.levelToLoad);
 		Assert.NotNull(Find("Look 2"));
-		Host.Do("click Start", "enter Bip02 | End", "click Retry", "wait 0.5");
+		Host.Do("click Start", "enter Bip02 | End", "click Retry", "click Start");
 		Assert.NotNull(Find("Look 2"));
+		Assert.NotNull(Find("Ingame"));
 		int shown = Count("Ad: banner shown");
-		Host.Do("click Start", "enter Bip02 | End", "click Main Menu", "wait 0.5");
+		Host.Do("enter Bip02 | End", "click Main Menu", "click Normal");
 		Assert.Equal(0, Application.loadedLevel);
 		Assert.Equal(shown + 1, Count("Ad: banner shown"));
+		Assert.False(Saw("Exception"));
 	}
 
 	static string[] Parts() {
@@ -230,7 +232,7 @@ public class RoundTests {
 
 	[Fact]
 	public void PoolTakesBackPooledObjectsAndSpawnsThemAgain() {
-		Round("Normal", "enter Bip02 | Coin(Clone)");
+		Round("Normal", "wait 0.1", "enter Bip02 | Coin(Clone)");
 		var effect = Find("Coin Effect(Clone)");
 		Host.Do("enter Coin Effect(Clone) | Despawner");
 		Assert.False(effect.activeSelf);
