@@ -53,11 +53,13 @@ public class MaterialAnimator : MonoBehaviour
 
 	void OnDestroy()
 	{
-		// Only the shared material is restored, since edits to it persist across scenes and
-		// assets; the copy dies with the renderer.
+		// The shared material is restored, since edits to it persist across scenes and assets;
+		// the copy is destroyed with this object.
 		if (!createMaterialCopy && m != null)
 		{
 			m.mainTextureOffset = originalOffset;
 		}
+		else if (m != null)
+			Destroy(m);
 	}
 }

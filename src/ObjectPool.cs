@@ -47,6 +47,7 @@ public class ObjectPool : MonoBehaviour {
 		if(po != null) {
 			if(!pool.ContainsKey(po.pool)) pool.Add(po.pool, new Stack<GameObject>());
 			g.SetActive(false);
+			po.despawns++;
 			pool[po.pool].Push(g);
 		} else {
 			Destroy(g);
@@ -57,11 +58,13 @@ public class ObjectPool : MonoBehaviour {
 		StartCoroutine(DespawnAfterTimer(g, t));
 	}
 	/// <summary>
-	/// Skips objects that were destroyed or already despawned during the wait, so the same object
-	/// is never pushed twice.
+	/// Skips objects that were destroyed or already despawned during the wait, even when they were
+	/// spawned again since, so the same object is never pushed twice.
 	/// </summary>
 	private IEnumerator DespawnAfterTimer(GameObject g, float t) {
+		PooledObject po = g.GetComponent<PooledObject>();
+		int despawns = po != null ? po.despawns : 0;
 		yield return new WaitForSeconds(t);
-		if(g != null && g.activeSelf) Despawn(g);
+		if(g != null && g.activeSelf && (po == null || po.despawns == despawns)) Despawn(g);
 	}
 }

@@ -6,4 +6,5 @@ using UnityEngine;
 /// </summary>
 public class PooledObject : MonoBehaviour {
 	public string pool;
+	[HideInInspector] public int despawns;
 }

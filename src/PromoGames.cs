@@ -84,7 +84,7 @@ public class PromoGames : MonoBehaviour
             int randomGame = Random.Range(0, nodes.Count);
             foreach (XmlNode node in nodes)
             {
-                if (count++ == randomGame)
+                if (count++ == randomGame && promoPanel == null)
                 {
                     gameLink = node.SelectSingleNode("GameURL").InnerText;
                     string imageURL = node.SelectSingleNode("ImageURL").InnerText;

@@ -16,9 +16,8 @@ public class TriggerAnimation : MonoBehaviour {
 		if(c.transform.root != transform.root) {
 			animationComponent[animationName].wrapMode = wrapMode;
 			animationComponent.Play(animationName);
+			// With destroyScriptAfter set, this component is removed once it has played.
+			if(destroyScriptAfter) Destroy(this);
 		}
-		// With destroyScriptAfter set, this component is removed after the first trigger entry,
-		// even one that was ignored.
-		if(destroyScriptAfter) Destroy(this);
 	}
 }

@@ -56,11 +56,11 @@ public class Utility : MonoBehaviour {
 	}
 
 	private void Start() {
-		InitUnityAds();
 		DontDestroyOnLoad(gameObject);
 		// A saved NoAds value of 1 turns ads off for the session; ads that are off in the
 		// inspector stay off.
 		if(ads) ads = PlayerPrefs.GetInt("NoAds") == 1 ? false : true;
+		InitUnityAds();
 		StartCoroutine(Banner());
 		CreateInterstitial();
 	}
@@ -72,7 +72,7 @@ public class Utility : MonoBehaviour {
 			if(Time.realtimeSinceStartup-t >= adTimeOut) {
 				loadingAd = false;
 				loading = false;
-				DestroyInterstitial();
+				CreateInterstitial();
 			}
 		} else if(Input.GetKeyDown(KeyCode.Escape)) {
 			if(Application.loadedLevel == 0) QuitDialog();

@@ -176,5 +176,7 @@ public class MenuTests {
 		Host.Do("wait 3");
 		Assert.DoesNotContain(GUI.drawn, d => d.StartsWith("Texture Loading Screen"));
 		Assert.True(Saw("Ad: interstitial destroyed"));
+		Host.Do("click Start", "enter Bip02 | End", "click Retry", "wait 1");
+		Assert.Equal(2, Count("Ad: interstitial shown"));
 	}
 }

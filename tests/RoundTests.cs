@@ -265,7 +265,7 @@ public class RoundTests {
 		Engine.Trigger(own, spinners[1].gameObject);
 		Host.Do("wait 0.1");
 		Assert.Equal(1, Count("Animation:"));
-		Assert.True(spinners[0] == null && spinners[1] == null);
+		Assert.True(spinners[0] == null && spinners[1] != null);
 	}
 
 	[Fact]

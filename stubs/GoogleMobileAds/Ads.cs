@@ -1,5 +1,5 @@
 // Stand-in for the mobile ad service: BannerView and InterstitialAd hand each call to a client that
-// shows no ad and prints the call.
+// shows no ad and prints the call; a destroyed interstitial loads no more.
 using System.Collections.Generic;
 using GoogleMobileAds.Common;
 
@@ -40,18 +40,18 @@ namespace GoogleMobileAds.Api {
 namespace GoogleMobileAds.Common {
 	internal class StandInAdClient : IGoogleMobileAdsBannerClient, IGoogleMobileAdsInterstitialClient {
 		string kind = "interstitial";
-		bool loaded;
+		bool loaded, destroyed;
 
 		static void Print(string line) { UnityEngine.Engine.Print("Ad: " + line); }
 
 		public void CreateBannerView(string adUnitId, Api.AdSize adSize, Api.AdPosition position) { kind = "banner"; Print("banner created " + adUnitId + " at " + position); }
 		public void CreateInterstitialAd(string adUnitId) { Print("interstitial created " + adUnitId); }
-		public void LoadAd(Api.AdRequest request) { loaded = true; Print(kind + " loaded" + (request.extras.Count > 0 ? " with " + string.Join(", ", request.extras) : "")); }
+		public void LoadAd(Api.AdRequest request) { if (destroyed) return; loaded = true; Print(kind + " loaded" + (request.extras.Count > 0 ? " with " + string.Join(", ", request.extras) : "")); }
 		public bool IsLoaded() { return loaded; }
 		public void ShowBannerView() { Print("banner shown"); }
 		public void HideBannerView() { Print("banner hidden"); }
 		public void DestroyBannerView() { Print("banner destroyed"); }
 		public void ShowInterstitial() { Print("interstitial shown"); }
-		public void DestroyInterstitial() { loaded = false; Print("interstitial destroyed"); }
+		public void DestroyInterstitial() { loaded = false; destroyed = true; Print("interstitial destroyed"); }
 	}
 }
