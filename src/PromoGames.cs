@@ -153,19 +153,19 @@ public class PromoGames : MonoBehaviour
         bgRect.sizeDelta = Vector3.zero;
         bgRect.localScale = Vector3.one;
 
-        GameObject gris = new GameObject("GameImage");
-        gris.transform.parent = bg.transform;
-        RectTransform grisRect = gris.AddComponent<RectTransform>();
-        gris.AddComponent<CanvasRenderer>();
-        Image grisImage = gris.AddComponent<Image>();
-        grisImage.type = Image.Type.Simple;
-        grisImage.preserveAspect = true;
-        grisImage.sprite = Sprite.Create(gameImage, new Rect(0, 0, gameImage.width, gameImage.height), new Vector2(0.5f, 0.5f), 1f);
-        grisRect.anchorMin = new Vector2(0.05f, .1f);
-        grisRect.anchorMax = new Vector2(0.95f, .75f);
-        grisRect.anchoredPosition = Vector3.zero;
-        grisRect.sizeDelta = Vector3.zero;
-        grisRect.localScale = Vector3.one;
+        GameObject imageGO = new GameObject("GameImage");
+        imageGO.transform.parent = bg.transform;
+        RectTransform imageRect = imageGO.AddComponent<RectTransform>();
+        imageGO.AddComponent<CanvasRenderer>();
+        Image image = imageGO.AddComponent<Image>();
+        image.type = Image.Type.Simple;
+        image.preserveAspect = true;
+        image.sprite = Sprite.Create(gameImage, new Rect(0, 0, gameImage.width, gameImage.height), new Vector2(0.5f, 0.5f), 1f);
+        imageRect.anchorMin = new Vector2(0.05f, .1f);
+        imageRect.anchorMax = new Vector2(0.95f, .75f);
+        imageRect.anchoredPosition = Vector3.zero;
+        imageRect.sizeDelta = Vector3.zero;
+        imageRect.localScale = Vector3.one;
 
         GameObject textGO = new GameObject("Text");
         textGO.transform.parent = bg.transform;
@@ -177,7 +177,7 @@ public class PromoGames : MonoBehaviour
         text.alignment = TextAnchor.MiddleCenter;
         text.resizeTextForBestFit = true;
         text.resizeTextMaxSize = 70;
-        Outline textOutline = textGO.AddComponent<Outline>();
+        textGO.AddComponent<Outline>();
 
         textRect.anchorMin = new Vector2(0.2f, 0.75f);
         textRect.anchorMax = new Vector2(0.8f, 0.95f);
@@ -192,7 +192,7 @@ public class PromoGames : MonoBehaviour
         var buttonImage = buttonGO.AddComponent<Image>();
         buttonImage.color = new Color(255, 255, 255, 0);
         Button promoButton = buttonGO.AddComponent<Button>();
-        promoButton.targetGraphic = grisImage;
+        promoButton.targetGraphic = image;
         promoButton.onClick.RemoveAllListeners();
         promoButton.onClick.AddListener(() => { OpenLink(); });
         buttonRect.anchorMin = anchorMin;
