@@ -117,7 +117,7 @@ public class Ragdoll : MonoBehaviour {
 	}
 
 	public float GetVelocity(){
-		return ragdollParts[0].rigidbody.velocity.magnitude;
+		return ragdollParts[0].velocity.magnitude;
 	}
 	
 	/// <summary>
@@ -166,9 +166,9 @@ public class Ragdoll : MonoBehaviour {
 	private void FixedUpdate(){
 		// The check uses only the root body, but every part is rescaled to maxRagdollVelocity,
 		// keeping limbs in step. Parts moving slower than the cap are raised to it as well.
-		if(ragdollParts[0].rigidbody.velocity.magnitude > maxRagdollVelocity){
+		if(ragdollParts[0].velocity.magnitude > maxRagdollVelocity){
 			for(int i = 0; i<ragdollParts.Length; i++){
-				ragdollParts[i].rigidbody.velocity = ragdollParts[i].rigidbody.velocity.normalized * maxRagdollVelocity;
+				ragdollParts[i].velocity = ragdollParts[i].velocity.normalized * maxRagdollVelocity;
 			}
 		}
 	}
@@ -246,7 +246,7 @@ public class Ragdoll : MonoBehaviour {
 		for(int i = 0; i<ragdollParts.Length; i++){
 			// Every part gets the same velocity, so the doll moves as a whole rather than being
 			// torn apart.
-			ragdollParts[i].rigidbody.velocity = dir.normalized * force;
+			ragdollParts[i].velocity = dir.normalized * force;
 		}
         game.AddScore(score);
 	}
@@ -293,17 +293,17 @@ public class Ragdoll : MonoBehaviour {
 			}
 			count++;
 		}
-		GameObject.Find("Bip02").GetComponent<Rigidbody>().transform.rigidbody.velocity = new Vector3(0,0,0);
-		GameObject.Find("Bip02 Head").GetComponent<Rigidbody>().transform.rigidbody.velocity = new Vector3(0,0,0);
-		GameObject.Find("Bip02 L UpperArm").GetComponent<Rigidbody>().transform.rigidbody.velocity = new Vector3(0,0,0);
-		GameObject.Find("Bip02 R UpperArm").GetComponent<Rigidbody>().transform.rigidbody.velocity = new Vector3(0,0,0);
-		GameObject.Find("Bip02 L Forearm").GetComponent<Rigidbody>().transform.rigidbody.velocity = new Vector3(0,0,0);
-		GameObject.Find("Bip02 R Forearm").GetComponent<Rigidbody>().transform.rigidbody.velocity = new Vector3(0,0,0);
-		GameObject.Find("Bip02 Spine").GetComponent<Rigidbody>().transform.rigidbody.velocity = new Vector3(0,0,0);
-		GameObject.Find("Bip02 L Thigh").GetComponent<Rigidbody>().transform.rigidbody.velocity = new Vector3(0,0,0);
-		GameObject.Find("Bip02 R Thigh").GetComponent<Rigidbody>().transform.rigidbody.velocity = new Vector3(0,0,0);
-		GameObject.Find("Bip02 L Calf").GetComponent<Rigidbody>().transform.rigidbody.velocity = new Vector3(0,0,0);
-		GameObject.Find("Bip02 R Calf").GetComponent<Rigidbody>().transform.rigidbody.velocity = new Vector3(0,0,0);
+		GameObject.Find("Bip02").GetComponent<Rigidbody>().velocity = Vector3.zero;
+		GameObject.Find("Bip02 Head").GetComponent<Rigidbody>().velocity = Vector3.zero;
+		GameObject.Find("Bip02 L UpperArm").GetComponent<Rigidbody>().velocity = Vector3.zero;
+		GameObject.Find("Bip02 R UpperArm").GetComponent<Rigidbody>().velocity = Vector3.zero;
+		GameObject.Find("Bip02 L Forearm").GetComponent<Rigidbody>().velocity = Vector3.zero;
+		GameObject.Find("Bip02 R Forearm").GetComponent<Rigidbody>().velocity = Vector3.zero;
+		GameObject.Find("Bip02 Spine").GetComponent<Rigidbody>().velocity = Vector3.zero;
+		GameObject.Find("Bip02 L Thigh").GetComponent<Rigidbody>().velocity = Vector3.zero;
+		GameObject.Find("Bip02 R Thigh").GetComponent<Rigidbody>().velocity = Vector3.zero;
+		GameObject.Find("Bip02 L Calf").GetComponent<Rigidbody>().velocity = Vector3.zero;
+		GameObject.Find("Bip02 R Calf").GetComponent<Rigidbody>().velocity = Vector3.zero;
 	}
 	
 	/// <summary>

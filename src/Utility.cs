@@ -227,7 +227,7 @@ public class Utility : MonoBehaviour {
 			return;
 		}
 		if(ads && unityAds && Advertisement.isInitialized) {
-			string placement = string.IsNullOrEmpty("rewardedVideoZone") ? null : "rewardedVideoZone";
+			string placement = "rewardedVideoZone";
 			if(Advertisement.IsReady(placement)) {
 				ShowOptions options = new ShowOptions();
 				Advertisement.Show(placement, options);
